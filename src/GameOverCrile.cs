@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// When a Gas object reaches this trigger, the game is over. The gas is hidden and a Blue or Red
+/// effect is spawned where it was.
+/// </summary>
+public class GameOverCrile : MonoBehaviour
+{
+    public GameObject Blue, Red;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+       
+        if (collision.tag == "Gas")
+        {
+
+            if (collision.tag == "Cricle_blue")
+            {
+                Vector3 gasPosition = collision.gameObject.transform.position;
+                collision.gameObject.SetActive(false);
+               
+                Instantiate(Blue, gasPosition, Quaternion.identity);
+                
+                
+            }
+            else
+            {
+                Vector3 gasPosition = collision.gameObject.transform.position;
+                collision.gameObject.SetActive(false);
+                
+                Instantiate(Red, gasPosition, Quaternion.identity);
+            }
+            GamePlayController.getInstance().GameOver();
+        }
+    }
+}

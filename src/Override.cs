@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members, so it adds no behavior on its own.
+/// </summary>
+internal class Override
+{
+}
