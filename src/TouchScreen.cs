@@ -22,7 +22,7 @@ public class TouchScreen : MonoBehaviour
     void Update()
     {
         // Taps are ignored unless a game controller exists and the game is in the play state.
-        if(GamePlayController.getInstance() == null || GamePlayController.getInstance().getState() != GameState.play) {
+        if(GamePlayController.getInstance() == null || GamePlayController.getInstance().getState() != GamePlayController.PLAYING) {
             return;
         }
          // if mouse clicked
