@@ -259,7 +259,7 @@ public class GamePlayController : MonoBehaviour
 
     public void SetButtonPlay()
     {
-    
+        StartCoroutine(GamePlay());
     }
     IEnumerator GamePlay()
     {
@@ -349,9 +349,11 @@ public class GamePlayController : MonoBehaviour
     }
     public void setButtonOnMusic()
     {
+        PlayerPrefs.SetInt("Music", 1);
     }
     public void setButtonOffMusic()
     {
+        PlayerPrefs.SetInt("Music", 0);
     }
     public void setButtonOnSound()
     {
