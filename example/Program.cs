@@ -75,9 +75,11 @@ public static class Program
         {
             var text = obj.GetComponent<UnityEngine.UI.Text>();
             var sprite = obj.GetComponent<SpriteRenderer>();
+            var animator = obj.GetComponent<Animator>();
             Console.WriteLine("  " + obj.name + " [" + obj.tag + "] " + obj.transform.position
                 + (text != null ? " text \"" + text.text + "\"" : "")
-                + (sprite != null ? " sprite " + sprite.sprite.name : ""));
+                + (sprite != null ? " sprite " + sprite.sprite.name : "")
+                + (animator != null && animator.state != null ? " animation " + animator.state : ""));
         }
         Console.WriteLine("prefs " + string.Join(" ", Host.Prefs.Select(p => p.Key + "=" + p.Value)));
     }
