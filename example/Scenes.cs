@@ -63,19 +63,19 @@ public static class Scenes
         Obj("BlueParticle", 1.85f, -3.6f);
         Obj("RedParticle", -1.85f, -3.6f);
 
-        var items = new[] { Item("Coin", "Coin"), Item("Gas", "Gas"), Item("Trap1", "Trap"), Item("Trap2", "Trap"),
-            Item("Trap3", "Trap"), Item("Trap4", "Trap"), Item("Trap5", "runTrap"), Item("Trap6", "runTrap") };
+        var items = new[] { Item("Coin", "Coin"), Item("Trap1", "Trap"), Item("Trap2", "Trap"), Item("Trap3", "Trap"),
+            Item("Trap4", "Trap"), Item("Trap5", "runTrap"), Item("Trap6", "runTrap") };
         foreach (var name in new[] { "ObstructionsBlue", "ObstructionsRed" })
         {
             var obs = Obj(name).AddComponent<ObsController>();
             obs.coin = items[0];
-            obs.gas = items[1];
-            obs.trap1 = items[2];
-            obs.trap2 = items[3];
-            obs.trap3 = items[4];
-            obs.trap4 = items[5];
-            obs.trap5 = items[6];
-            obs.trap6 = items[7];
+            obs.gas = Item(name == "ObstructionsBlue" ? "Cricle_blue" : "Cricle_red", "Gas");
+            obs.trap1 = items[1];
+            obs.trap2 = items[2];
+            obs.trap3 = items[3];
+            obs.trap4 = items[4];
+            obs.trap5 = items[5];
+            obs.trap6 = items[6];
         }
         var hazards = new GameObject[6];
         for (int i = 0; i < 6; i++)

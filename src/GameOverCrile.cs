@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// When a Gas object reaches this trigger, the game is over. The gas is hidden and a Blue or Red
-/// effect is spawned where it was.
+/// When a Gas object reaches this trigger, the game is over. The gas is hidden and a Blue effect
+/// (for the blue car's gas, Cricle_blue and its clones) or a Red one is spawned where it was.
 /// </summary>
 public class GameOverCrile : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class GameOverCrile : MonoBehaviour
         if (collision.tag == "Gas")
         {
 
-            if (collision.tag == "Cricle_blue")
+            if (collision.gameObject.name.StartsWith("Cricle_blue"))
             {
                 Vector3 gasPosition = collision.gameObject.transform.position;
                 collision.gameObject.SetActive(false);

@@ -223,9 +223,13 @@ public class GamePlayTests : Session
         Play("wait 0.2");
         Assert.Equal(GamePlayController.TRY_AGAIN, Game.getState());
         Assert.False(gas.activeSelf);
-        Assert.True(Active("RedCircle(Clone)"));
-        Play("wait 1.5");
+        Assert.True(Active("BlueCircle(Clone)"));
         Assert.False(Active("RedCircle(Clone)"));
+        Play("wait 1.5");
+        Assert.False(Active("BlueCircle(Clone)"));
+        Object.Instantiate(Get<ObsController>("ObstructionsRed").gas, new Vector3(lanes[1], -4.5f, 0), Quaternion.identity);
+        Host.Frames(2);
+        Assert.True(Active("RedCircle(Clone)"));
     }
 
     [Fact]
