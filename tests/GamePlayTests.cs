@@ -302,7 +302,9 @@ public class GamePlayTests : Session
         var file = Directory.GetFiles(data, "*.png").Single();
         var png = File.ReadAllBytes(file);
         Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 4, 56, 0, 0, 7, 128 }, png.Take(4).Concat(png.Skip(16).Take(8)));
-        Assert.Contains("putExtra(EXTRA_STREAM, android.net.Uri.parse(file://" + file + "))", output.ToString());
+        Assert.Contains("putExtra(EXTRA_STREAM, androidx.core.content.FileProvider.getUriForFile(currentActivity, "
+            + Application.identifier + ".fileprovider, java.io.File(" + file + ")))", output.ToString());
+        Assert.DoesNotContain("file://", output.ToString());
         Assert.Contains("android: currentActivity.startActivity(", output.ToString());
     }
 }

@@ -207,6 +207,7 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
+        public static string identifier => "com.example.lanes";
         public static string persistentDataPath { get; internal set; } = "";
     }
 
