@@ -270,6 +270,8 @@ public class GamePlayController : MonoBehaviour
 
     public void SetButtonReload()
     {
+        // As with Home, time is restarted in case the back key paused it, so the wait can end.
+        Time.timeScale = 1;
         StartCoroutine(Reload());
     }
     IEnumerator Reload()

@@ -281,9 +281,10 @@ public class GamePlayTests : Session
         Assert.Equal(7, PlayerPrefs.GetInt("coin"));
         Assert.Equal(1, Time.timeScale);
 
-        Play("click MenuManager OnClickPlay", "tap 800 900");
+        Play("click MenuManager OnClickPlay", "tap 800 900", "key Escape");
         var game = Game;
         Play("click GameController SetButtonReload", "wait 0.5");
+        Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt("Play"));
         Assert.True(game == null);
         Assert.Equal("GamePlay", Host.Scene);
