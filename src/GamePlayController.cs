@@ -363,8 +363,8 @@ public class GamePlayController : MonoBehaviour
     }
     IEnumerator OnSound()
     {
-        // The 0.5 s wait uses scaled time, so it does not finish while time is stopped.
-        yield return new WaitForSeconds(0.5f);
+        // The 0.5 s wait uses real time, so it also ends while the back key has stopped time.
+        yield return new WaitForSecondsRealtime(0.5f);
         PlayerPrefs.SetInt("Sound", 1);
         audioBackground.enabled = false;
     }
@@ -374,7 +374,7 @@ public class GamePlayController : MonoBehaviour
     }
     IEnumerator OffSound()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSecondsRealtime(0.5f);
         PlayerPrefs.SetInt("Sound", 0);
         audioBackground.enabled = true;
     }

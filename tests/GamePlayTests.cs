@@ -164,7 +164,7 @@ public class GamePlayTests : Session
         Play("wait 0.2");
         Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
         Assert.False(Game.audioBackground.isPlaying);
-        Play("click GameController setButtonOffSound", "wait 0.6");
+        Play("key Escape", "click GameController setButtonOffSound", "wait 0.6");
         Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
         Assert.True(Game.audioBackground.isPlaying);
     }

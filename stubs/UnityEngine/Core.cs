@@ -217,5 +217,11 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float seconds) => this.seconds = seconds;
+    }
+
     public sealed class WaitForEndOfFrame { }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
             public string invoke;
             public double at;
             public int frame;
-            public bool endOfFrame;
+            public bool endOfFrame, real;
         }
 
         internal static List<GameObject> Live() => objects.Where(g => g.activeSelf).ToList();
@@ -118,13 +118,14 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float delay) =>
             routines.Add(new Routine { owner = owner, invoke = method, at = time + delay, frame = frame });
 
-        /// <summary>Runs a coroutine to its next yield and files it by what it waits for: null a frame, WaitForSeconds scaled time, WaitForEndOfFrame this frame's end.</summary>
+        /// <summary>Runs a coroutine to its next yield and files it by what it waits for: null a frame, WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time, WaitForEndOfFrame this frame's end.</summary>
         static void Advance(Routine r)
         {
             if (!r.body.MoveNext()) return;
             r.frame = frame;
             r.endOfFrame = r.body.Current is WaitForEndOfFrame;
-            r.at = time + (r.body.Current is WaitForSeconds w ? w.seconds : 0);
+            r.real = r.body.Current is WaitForSecondsRealtime;
+            r.at = r.body.Current is WaitForSecondsRealtime u ? realTime + u.seconds : time + (r.body.Current is WaitForSeconds w ? w.seconds : 0);
             routines.Add(r);
         }
 
@@ -137,7 +138,7 @@ namespace UnityEngine
                     routines.Remove(r);
                     continue;
                 }
-                if (endOfFrame ? !r.endOfFrame : r.endOfFrame || r.frame >= frame || time + 1e-6 < r.at) continue;
+                if (endOfFrame ? !r.endOfFrame : r.endOfFrame || r.frame >= frame || (r.real ? realTime : time) + 1e-6 < r.at) continue;
                 routines.Remove(r);
                 if (r.invoke != null) Call(r.owner, r.invoke, None);
                 else Advance(r);
