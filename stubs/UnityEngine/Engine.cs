@@ -125,7 +125,7 @@ namespace UnityEngine
             r.frame = frame;
             r.endOfFrame = r.body.Current is WaitForEndOfFrame;
             r.real = r.body.Current is WaitForSecondsRealtime;
-            r.at = r.body.Current is WaitForSecondsRealtime u ? realTime + u.seconds : time + (r.body.Current is WaitForSeconds w ? w.seconds : 0);
+            r.at = (r.real ? realTime : time) + (r.body.Current switch { WaitForSeconds w => w.seconds, WaitForSecondsRealtime u => u.seconds, _ => 0 });
             routines.Add(r);
         }
 
