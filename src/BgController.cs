@@ -36,14 +36,14 @@ public class BgController : MonoBehaviour
     }
     private void _EventSlide()
     {
-        float speed = 1;
+        float gameSpeed = 1;
         if(GamePlayController.getInstance() != null)
         {
-            speed = GamePlayController.getInstance().getSpeed();
+            gameSpeed = GamePlayController.getInstance().getSpeed();
         }
-        slide(Bg1, speed);
-        slide(Bg2, speed);
-        slide(Bg3, speed);
+        slide(Bg1, gameSpeed);
+        slide(Bg2, gameSpeed);
+        slide(Bg3, gameSpeed);
 
     }
     Sprite randomType()
@@ -60,7 +60,7 @@ public class BgController : MonoBehaviour
     void slide(GameObject bg,float gameSpeed)
     {
         Vector3 v3 = bg.transform.localPosition;
-        // Uses the field speed (2.5), not the local one. It moves a fixed step per frame, and a
+        // Uses the field speed (2.5). It moves a fixed step per frame, and a
         // lower gameSpeed gives a bigger step: 2.5 / (1 × 50) = 0.05 at the start, 2.5 / (0.4 ×
         // 50) = 0.125 at the floor.
         v3.y -= speed / (gameSpeed * 50);

@@ -141,10 +141,10 @@ public class RedCarController : MonoBehaviour
         positionRedPa.y = positonAboveCoin.y ;
         positionRedPa.z = -4;
         GameObject redParticleObj = Instantiate(RedBreak, positionRedPa , Quaternion.identity);  // Khởi tạo Effect break red
-        ParticleSystem bluePs = redParticleObj.GetComponent<ParticleSystem>();
+        ParticleSystem redPs = redParticleObj.GetComponent<ParticleSystem>();
         // Lifetime of the emitter plus its longest particle life, so the effect is removed only
         // after the last particle fades.
-        float durationRed = bluePs.duration+ bluePs.startLifetime ;
+        float durationRed = redPs.duration+ redPs.startLifetime ;
         Destroy(redParticleObj, durationRed );
     }
 }

@@ -10,16 +10,14 @@ public class Scaler : MonoBehaviour
     {
         SpriteRenderer sr = GetComponent<SpriteRenderer>();
         Vector3 scale = transform.localScale;
-        // width and height hold the sprite's y and x sizes, so scale.y uses the y size and scale.x
-        // uses the x size.
-        var width = sr.bounds.size.y;
-        var height = sr.bounds.size.x;
+        var height = sr.bounds.size.y;
+        var width = sr.bounds.size.x;
         float worldHeight = Camera.main.orthographicSize * 2;
         // For example orthographicSize 5 on a 1080x1920 screen gives a world height of 10 and a
         // width of 5.625.
         float worldWidth = worldHeight * Screen.width / Screen.height;
-        scale.y = worldHeight / width;
-        scale.x = worldWidth / height;
+        scale.y = worldHeight / height;
+        scale.x = worldWidth / width;
         transform.localScale = scale;
     }
 }
