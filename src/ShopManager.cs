@@ -154,7 +154,7 @@ public class ShopManager : MonoBehaviour
         } 
         else
         {
-            btnSelectCarRed.GetComponent<Button>().interactable = true;;
+            btnSelectCarRed.GetComponent<Button>().interactable = true;
         }
     }
     void changeUICarBlue() {
@@ -196,7 +196,7 @@ public class ShopManager : MonoBehaviour
         } 
         else
         {
-            btnSelectCarBlue.GetComponent<Button>().interactable = true;;
+            btnSelectCarBlue.GetComponent<Button>().interactable = true;
         }
     }
 
@@ -305,26 +305,22 @@ public class ShopManager : MonoBehaviour
         long now = System.DateTime.Now.ToFileTimeUtc();
         // Missing key parses "0", so the first check always passes.
         long last = long.Parse(PlayerPrefs.GetString("lastTime" , "0"));
-        // FILETIME ticks are 100 ns, so 600,000,000 ticks make one minute; 2 minutes is
-        // 1,200,000,000.
-        long k = delaytime*(60*10*1000*1000);
+        // FILETIME ticks are 100 ns, the same unit as TimeSpan's ticks.
+        long cooldown = delaytime*System.TimeSpan.TicksPerMinute;
         long diff = now - last;
-        if(diff > k ){
+        if(diff > cooldown ){
             textTime.text = "$" + 10;
             return true;
         }
-        long diff2 = k - diff;
-        // The name says hour, but this value counts whole minutes; minute holds the leftover
-        // ticks.
-        long hour = diff2/(60*10*1000*1000);
-        long minute = diff2%(60*10*1000*1000);
-        // 10^8 ticks is 10 seconds, so this pads single-digit seconds, which come from dividing by
-        // 10^7 ticks.
-        if( minute < (10000*10000))
+        long remaining = cooldown - diff;
+        long minutes = remaining/System.TimeSpan.TicksPerMinute;
+        long leftover = remaining%System.TimeSpan.TicksPerMinute;
+        // Pads single-digit seconds.
+        if( leftover < (10*System.TimeSpan.TicksPerSecond))
         {
-            textTime.text = "0" + hour + ":0" + minute/(1000*10000);
+            textTime.text = "0" + minutes + ":0" + leftover/System.TimeSpan.TicksPerSecond;
         }else{
-            textTime.text = "0" + hour + ":" + minute/(1000*10000);
+            textTime.text = "0" + minutes + ":" + leftover/System.TimeSpan.TicksPerSecond;
         }
         
         return false;
