@@ -7,7 +7,7 @@ public class AnimationController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(Example());
+        StartCoroutine(DestroyAfterWait());
     }
 
     // Update is called once per frame
@@ -19,7 +19,7 @@ public class AnimationController : MonoBehaviour
     /// Removes this object 1.5 seconds after Start. The wait uses scaled time, so it stalls while
     /// Time.timeScale is 0.
     /// </summary>
-    IEnumerator Example()
+    IEnumerator DestroyAfterWait()
     {
         yield return new WaitForSeconds(1.5f);
         Destroy(this.gameObject);

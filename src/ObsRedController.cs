@@ -21,9 +21,9 @@ public class ObsRedController : MonoBehaviour
         {
             if (GamePlayController.getInstance().isAlive)
             {
-                GameObject T = _GameObj();
-                Vector3 point = T.transform.position;
-                Instantiate(T, point, Quaternion.identity);
+                GameObject hazard = _GameObj();
+                Vector3 point = hazard.transform.position;
+                Instantiate(hazard, point, Quaternion.identity);
             }
         }
         
@@ -33,8 +33,7 @@ public class ObsRedController : MonoBehaviour
     int GameObjPos()
     {
         
-        int Pos = Random.Range(0, 6);
-        return Pos;
+        return Random.Range(0, 6);
     }
     float RandomTime()
     {

@@ -21,13 +21,13 @@ public class StaticInterop
         }
     }
 
-    public static void CallAndroidMethod1(string methodName, string sms)
+    public static void CallAndroidMethod(string methodName, string arg)
     {
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                activity.Call(methodName, sms);
+                activity.Call(methodName, arg);
             }
         }
     }
@@ -37,7 +37,7 @@ public class StaticInterop
     }
     public static void gotoLeaderBoard(int score) {
         // The score is sent as a string because the bridge takes a single string argument.
-        CallAndroidMethod1("gotoLeaderBoard", score+"");
+        CallAndroidMethod("gotoLeaderBoard", score+"");
     }
     public static void showAds() {   
         CallAndroidMethod("showAds");
@@ -52,7 +52,7 @@ public class StaticInterop
         CallAndroidMethod("test");
     }
     public static void showToast(string msg){
-        CallAndroidMethod1("showToast", msg);
+        CallAndroidMethod("showToast", msg);
     }
     public static void onExit()
     {
