@@ -220,7 +220,7 @@ public class GamePlayController : MonoBehaviour
         }
         else if (Advertisement.isSupported)
         {
-            Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
+            Advertisement.Initialize(initAds.gameId);
             Advertisement.Show();
         }
     }
