@@ -161,15 +161,15 @@ public class BlueCarController : MonoBehaviour
     }
     void InstantiateEff(Collider2D collision)
     {
-        Vector3 GasPo = collision.gameObject.transform.position;
-        positionBluePa.x = GasPo.x;
-        positionBluePa.y = GasPo.y;
+        Vector3 itemPosition = collision.gameObject.transform.position;
+        positionBluePa.x = itemPosition.x;
+        positionBluePa.y = itemPosition.y;
         positionBluePa.z = -4f;
-        var BB = Instantiate(BlueBreak, positionBluePa, Quaternion.identity);
-        var particleSystem = BB.GetComponent<ParticleSystem>();
+        var blueParticleObj = Instantiate(BlueBreak, positionBluePa, Quaternion.identity);
+        var particleSystem = blueParticleObj.GetComponent<ParticleSystem>();
         // The effect's lifetime is the emission duration plus the particle start lifetime, so it
         // is destroyed after its last particle can have ended.
         var totalDuration = particleSystem.duration + particleSystem.startLifetime;
-        Destroy(BB, totalDuration);
+        Destroy(blueParticleObj, totalDuration);
     }
 }

@@ -136,9 +136,9 @@ public class RedCarController : MonoBehaviour
         } 
     }
     private void InstantiateEff(Collider2D collision){
-        Vector3 positonAboveCoin = collision.gameObject.transform.position;
-        positionRedPa.x = positonAboveCoin.x;
-        positionRedPa.y = positonAboveCoin.y ;
+        Vector3 itemPosition = collision.gameObject.transform.position;
+        positionRedPa.x = itemPosition.x;
+        positionRedPa.y = itemPosition.y ;
         positionRedPa.z = -4;
         GameObject redParticleObj = Instantiate(RedBreak, positionRedPa , Quaternion.identity);  // Khởi tạo Effect break red
         ParticleSystem redPs = redParticleObj.GetComponent<ParticleSystem>();
